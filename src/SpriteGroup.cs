@@ -12,6 +12,11 @@ public class SpriteGroup : MonoBehaviour
 	[SerializeField]
 	private List<SpriteRenderer> groups = new List<SpriteRenderer> ();
 
+	private void Update()
+	{
+		SetSpriteGroupColor (color);
+	}
+
 	private void SetSpriteGroupColor(Color value)
 	{
 		for (int i = 0; i < groups.Count; i++) {

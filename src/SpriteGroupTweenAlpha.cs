@@ -69,11 +69,10 @@ public class SpriteGroupTweenAlpha : MonoBehaviour
 				isdelay = true;
 				delaytime = Time.realtimeSinceStartup + delay;
 			}
-			// delaytime already includes delay, yet diff is compared with delay again, so the
-			// actual wait before the fade is about twice delay.
+			// delaytime already includes delay, so the fade starts once it has passed.
 			float diff = Time.realtimeSinceStartup - delaytime;
 			
-			if (diff <= delay) {
+			if (diff <= 0f) {
 				return;
 			}
 		}
@@ -125,11 +124,11 @@ public class SpriteGroupTweenAlpha : MonoBehaviour
 	}
 
 	/// <summary>
-	/// isstarted stays true, so a replay keeps the old start time rather than restarting the fade.
+	/// The next Play waits the delay and fades from the start again.
 	/// </summary>
 	public void ResetParam()
 	{
 		isdelay = false;
-		isstarted = true;
+		isstarted = false;
 	}
 }

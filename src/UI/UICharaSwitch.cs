@@ -10,6 +10,7 @@ namespace UI
 		[RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
 		static void Init()
 		{
+			IsChara = PlayerPrefs.GetInt ("ischara", 0) == 1;
 		}
 
 		public static bool IsChara
@@ -20,7 +21,6 @@ namespace UI
 
 		public static void Change()
 		{
-			// IsChara always starts false here, because the saved value is never read back.
 			IsChara = !IsChara;
 			PlayerPrefs.SetInt ("ischara", IsChara ? 1 : 0);
 		}

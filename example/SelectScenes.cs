@@ -1,0 +1,14 @@
+static class SelectScenes
+{
+	public static void BuildNGUI()
+	{
+	}
+
+	public static void BuildUGUI()
+	{
+	}
+
+	public static void BuildOtherUI()
+	{
+	}
+}

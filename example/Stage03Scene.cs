@@ -1,0 +1,6 @@
+static class Stage03Scene
+{
+	public static void Build()
+	{
+	}
+}

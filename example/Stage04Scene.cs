@@ -1,0 +1,6 @@
+static class Stage04Scene
+{
+	public static void Build()
+	{
+	}
+}

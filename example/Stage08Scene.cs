@@ -1,0 +1,6 @@
+static class Stage08Scene
+{
+	public static void Build()
+	{
+	}
+}

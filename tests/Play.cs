@@ -1,0 +1,30 @@
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Plays the example's scenes by typed commands, as the start does.</summary>
+class Play
+{
+	readonly StringWriter output = new StringWriter();
+	public readonly Shell Shell;
+
+	public Play(string scene)
+	{
+		Shell = new Shell(output);
+		Shell.Boot(scene);
+	}
+
+	/// <summary>Runs the commands and returns what the last one printed.</summary>
+	public string Do(params string[] commands)
+	{
+		foreach (string command in commands) {
+			output.GetStringBuilder().Clear();
+			Shell.Execute(command);
+			Assert.DoesNotContain("error:", output.ToString());
+		}
+		return output.ToString();
+	}
+
+	public string Screen { get { return output.ToString(); } }
+}

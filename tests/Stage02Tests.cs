@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+public class Stage02Tests
+{
+	static readonly string[] Opening = { "tap textwindow", "tap textwindow" };
+	static readonly string[] Shuriken = { "tap obj_2_shuriken", "tap textwindow", "tap close" };
+	static readonly string[] Mokuton = { "tap obj_2_scroll", "tap textwindow", "tap close", "tap wall", "drag 木遁 up_2_scroll_03", "tap textwindow", "tap textwindow" };
+
+	[Fact]
+	public void PlaysFromItsStartToItsClear()
+	{
+		var play = new Play("Stage02");
+		Assert.Contains("line: （ステージ開始時）", play.Screen);
+		play.Do(Opening);
+		play.Do(Shuriken);
+		Assert.Contains("line: （とっくりゲット）", play.Do("drag 手裏剣 obj_2_rope"));
+		Assert.Contains("close-up: とっくり", play.Do("tap textwindow"));
+		Assert.Contains("items: メモ(item_2_notes_01)", play.Do("tap up_2_glass"));
+		Assert.Contains("items: メモ(item_2_notes_02)", play.Do("tap up_2_notes_01"));
+		play.Do("tap close");
+		play.Do(Mokuton);
+		Assert.Contains("room: 地下牢 (牢屋)", play.Do("tap left"));
+		play.Do("tap obj_2_prison_door", "tap obj_2_stairs_door", "tap lock_1", "tap lock_2", "tap lock_2", "tap lock_3", "tap lock_3", "tap lock_3");
+		Assert.Contains("line: （入力_正解_", play.Screen);
+		Assert.Contains("line: （扉開ける）", play.Do("tap textwindow"));
+		string end = play.Do("tap textwindow");
+		Assert.Contains("[Result]", end);
+		Assert.Contains("saved: stage2_clear = 1", end);
+		Assert.Contains("saved: stage3_release = 1", end);
+	}
+
+	[Fact]
+	public void AWrongLockStringDoesNothing()
+	{
+		var play = new Play("Stage02");
+		play.Do(Opening);
+		play.Do("tap obj_2_stairs_door", "tap lock_1", "tap lock_2", "tap lock_3");
+		string screen = play.Do("wait 2");
+		Assert.Contains("view: 地下の階段の鍵", screen);
+		Assert.DoesNotContain("line:", screen);
+	}
+
+	[Fact]
+	public void TheShurikenIsRefusedOffTheRope()
+	{
+		var play = new Play("Stage02");
+		play.Do(Opening);
+		play.Do(Shuriken);
+		string screen = play.Do("drag 手裏剣 obj_2_glass");
+		Assert.DoesNotContain("line:", screen);
+		Assert.Contains("items: \n", screen.Replace("\r", ""));
+		Assert.Contains("line: （とっくりゲット）", play.Do("drag 手裏剣 obj_2_rope"));
+	}
+
+	[Fact]
+	public void TheLeftArrowStaysHiddenUntilTheStealth()
+	{
+		var play = new Play("Stage02");
+		play.Do(Opening);
+		Assert.DoesNotContain("left", play.Do("look"));
+		play.Do(Mokuton);
+		Assert.Contains("left", play.Do("look"));
+	}
+}
