@@ -7,7 +7,7 @@ static class Scenes
 	{
 		EngineHost.RegisterScene("StageSelect", SelectScenes.BuildNGUI);
 		EngineHost.RegisterScene("StageSelectUGUI", SelectScenes.BuildUGUI);
-		EngineHost.RegisterScene("OtherUI", SelectScenes.BuildOtherUI);
+		EngineHost.RegisterScene("OtherUI", Stage03Scene.BuildOtherUI);
 		EngineHost.RegisterScene("Stage02", Stage02Scene.Build);
 		EngineHost.RegisterScene("Stage03", Stage03Scene.Build);
 		EngineHost.RegisterScene("Stage04", Stage04Scene.Build);

@@ -7,8 +7,4 @@ static class SelectScenes
 	public static void BuildUGUI()
 	{
 	}
-
-	public static void BuildOtherUI()
-	{
-	}
 }

@@ -3,4 +3,8 @@ static class Stage03Scene
 	public static void Build()
 	{
 	}
+
+	public static void BuildOtherUI()
+	{
+	}
 }
