@@ -25,6 +25,8 @@ static class Stage02Scene
 		light.Set("_to", 1f).Set("tween_groups", new System.Collections.Generic.List<SpriteRenderer> {
 			Kit.Picture("torch_1", light.transform, 0f, 0f), Kit.Picture("torch_2", light.transform, 1f, 0f) });
 		light.delay = 1f;
+		Kit.Obj("shadow", hall).AddComponent<SpriteGroup>().Set("color", new Color(0f, 0f, 0f, 0.5f))
+			.Set("groups", new System.Collections.Generic.List<SpriteRenderer> { Kit.Picture("shadow_1", hall, 4f, -3f) });
 
 		Transform wallview = Kit.Room("地下の廊下の壁", f.rooms, false, -1f);
 		GameObject scrollwall = Kit.Obj("up_2_scroll_03", wallview, 0f, 0f);
@@ -41,6 +43,7 @@ static class Stage02Scene
 
 		Transform cell = Kit.Room("地下牢", f.rooms);
 		Kit.Thing("obj_2_prison_door", cell, 0f, 0f, 2f, 4f, s.OnUnderPrisonDoor);
+		Kit.Thing("obj_2_straw", cell, -4f, -3f, 2f, 1f, () => s.GetItemSeif("st2_straw", ""));
 
 		Transform glassup = f.Up("とっくり");
 		Kit.Thing<UpObjEvent>("up_2_glass", glassup, 0f, 0f, 2f, 3f, m.OnGetMemo);

@@ -405,7 +405,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Forgets every object, scene, coroutine and saved value, as a fresh start of the player.</summary>
+		/// <summary>Forgets every object, scene and coroutine, as a fresh start of the player; PlayerPrefs,
+		/// being saved, stay.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToList()) {
@@ -413,7 +414,6 @@ namespace UnityEngine
 			}
 			objects.Clear(); routines.Clear(); clipevents.Clear(); loaded.Clear(); pending.Clear();
 			active = new Scene("");
-			PlayerPrefs.DeleteAll();
 			Time.time = 0f; Time.frameCount = 0;
 			Random.rnd = new System.Random(0);
 		}

@@ -9,8 +9,10 @@ class Play
 	readonly StringWriter output = new StringWriter();
 	public readonly Shell Shell;
 
-	public Play(string scene)
+	/// <summary>A fresh start at scene; with saved, what earlier plays saved stays.</summary>
+	public Play(string scene, bool saved = false)
 	{
+		if (!saved) UnityEngine.PlayerPrefs.DeleteAll();
 		Shell = new Shell(output);
 		Shell.Boot(scene);
 	}
