@@ -237,12 +237,12 @@ public class Stage04 : BaseGameManager
 
     /// <summary>
     /// A held arrow is dropped into the vase with "move_down". With no arrow in hand, "move_up"
-    /// raises it back out, but only while the vase animator is still enabled and the arrow stone is
-    /// active.
+    /// raises it back out while the arrow stone is active. Once the vase animator is off, the vase
+    /// takes no more taps.
     /// </summary>
     public void OnUseArrow()
     {
-        if (Session.GetBool("st4_arrowstone_get"))
+        if (Session.GetBool("st4_arrowstone_get") || !leftvase_anima.enabled)
         {
             return;
         }
@@ -255,7 +255,6 @@ public class Stage04 : BaseGameManager
         }
         else
         {
-            if (!leftvase_anima.enabled) return;
             if (!item.arrowstone.IsActive)
                 TextWindowShow_Common("左壺取れない");
             else
@@ -290,7 +289,7 @@ public class Stage04 : BaseGameManager
 
     private IEnumerator IArrowMoveUpFinish()
     {
-        // Turning off the animator here makes the no-arrow branch of OnUseArrow return early from
+        // Turning off the animator here makes OnUseArrow return early from
         // now on. The arrow is reset to its starting local position and then hidden, so it can be
         // shown again in place.
         leftvase_anima.enabled = false;
