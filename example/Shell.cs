@@ -76,10 +76,11 @@ public class Shell
 		}
 	}
 
-	/// <summary>Runs frames until no fade, timed wait, clip or load is under way for a few frames.</summary>
+	/// <summary>Runs frames until no fade, timed wait, clip or load is under way for a second (a screen may
+	/// build over several frames before its fade starts).</summary>
 	public void Settle()
 	{
-		for (int i = 0, quiet = 0; i < 10000 && quiet < 10; i++) {
+		for (int i = 0, quiet = 0; i < 10000 && quiet < 30; i++) {
 			EngineHost.Step();
 			quiet = EngineHost.IsBusy || CameraFade.IsActive ? 0 : quiet + 1;
 		}

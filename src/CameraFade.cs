@@ -16,7 +16,16 @@ public static class CameraFade
 		Out
 	}
 
-	public static bool IsActive { get; private set; }
+	private static int running;
+
+	/// <summary>
+	/// True while any fade runs.
+	/// </summary>
+	public static bool IsActive {
+		get {
+			return running > 0;
+		}
+	}
 
 	/// <summary>
 	/// Set by a scene before Trans, so the next scene skips its own fade.
@@ -55,9 +64,9 @@ public static class CameraFade
 
 	private static IEnumerator IRun (IEnumerator fade)
 	{
-		IsActive = true;
+		running++;
 		yield return fade;
-		IsActive = false;
+		running--;
 	}
 
 	private static IEnumerator ITrans (float time, float wait, Color color, System.Action action)

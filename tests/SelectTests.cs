@@ -1,0 +1,74 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SelectTests
+{
+	static readonly string[] Stage02Clear = { "tap textwindow", "tap textwindow", "tap obj_2_shuriken", "tap textwindow", "tap close",
+		"drag 手裏剣 obj_2_rope", "tap textwindow", "tap up_2_glass", "tap up_2_notes_01", "tap close",
+		"tap obj_2_scroll", "tap textwindow", "tap close", "tap wall", "drag 木遁 up_2_scroll_03", "tap textwindow", "tap textwindow",
+		"tap left", "tap obj_2_prison_door", "tap obj_2_stairs_door", "tap lock_1", "tap lock_2", "tap lock_2",
+		"tap lock_3", "tap lock_3", "tap lock_3", "tap textwindow", "tap textwindow" };
+
+	static GameObject Find(string name)
+	{
+		return EngineHost.Objects.First(o => o.name == name);
+	}
+
+	[Fact]
+	public void TheNextStageIsReleasedAfterAClear()
+	{
+		var play = new Play("Stage02");
+		Assert.Contains("[Result]", play.Do(Stage02Clear));
+		PlayerPrefs.SetInt("stage2_release", 1);
+		Act.ActData.Values["stselect_showrate"] = 100;
+		SceneMerge.LoadLevel("StageSelect");
+		string screen = play.Do("wait 0");
+		Act.ActData.Values.Clear();
+		Assert.Contains("stage 1: ステージ1\nstage 2: ステージ2 (clear)\nstage 3: ステージ3\nstage 4: ？？？？？？\n", screen.Replace("\r", ""));
+		Assert.Contains("saved: stage1_release = 1", screen);
+		Assert.Equal("op_end", AudioController.Music);
+		Assert.Equal(1, AdExtension.AdInterstitial.Instance.ShowCount);
+		AudioController.Played.Clear();
+		Assert.Contains("[Stage03]", play.Do("tap stage_3"));
+		Assert.Contains("btn_move", AudioController.Played);
+	}
+
+	[Fact]
+	public void TheUnityUIScreenShowsTheFlagsAndLoadsAReleasedStage()
+	{
+		var play = new Play("StageSelectUGUI");
+		Assert.Contains("level_1: released\nlevel_2: locked", play.Screen.Replace("\r", ""));
+		PlayerPrefs.SetInt("stage2_release", 1);
+		PlayerPrefs.SetInt("stage2_clear", 1);
+		SceneMerge.LoadLevel("StageSelectUGUI");
+		Assert.Contains("level_2: released (clear)\nlevel_3: locked", play.Do("wait 0").Replace("\r", ""));
+		Assert.Contains("[StageSelectUGUI]", play.Do("tap stage_3"));
+		Assert.Contains("[Stage02]", play.Do("tap stage_2"));
+		Assert.Contains("btn_start_next", AudioController.Played);
+	}
+
+	[Fact]
+	public void ALockedTapOrATapDuringTheFadeIsIgnored()
+	{
+		var play = new Play("StageSelect");
+		Assert.Contains("nothing to tap named stage_2", play.Do("tap stage_2"));
+		SceneMerge.LoadLevel("StageSelect");
+		for (int i = 0; i < 60 && !CameraFade.IsActive; i++) EngineHost.Step();
+		Assert.True(CameraFade.IsActive);
+		Assert.Contains("[StageSelect]", play.Do("tap stage_1"));
+		Assert.Contains("[Home]", play.Do("tap stage_1"));
+	}
+
+	[Fact]
+	public void TheFirstShowOfTheTutorialMarksItSeen()
+	{
+		var play = new Play("StageSelectUGUI");
+		Assert.DoesNotContain("tutorial_close", play.Do("look"));
+		Assert.Contains("saved: tutorial = 1", play.Do("tap help"));
+		Assert.True(Find("tutorial_text").activeSelf);
+		Assert.Equal(1f, Find("scroll").GetComponent<ScrollRect>().verticalNormalizedPosition);
+		Assert.True(Find("tutorial").GetComponent<Canvas>().enabled);
+	}
+}
