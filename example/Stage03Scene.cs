@@ -8,7 +8,7 @@ static class Stage03Scene
 {
 	public static void Build()
 	{
-		var f = new StageFrame<Stage03>("Stage03", new string[0], new string[0], new string[0]);
+		var f = new StageFrame<Stage03>("Stage03", new[] { "倉庫" }, new string[0], new string[0]);
 		Stage03 m = f.manager;
 		GameObject root = m.gameObject;
 
@@ -27,6 +27,8 @@ static class Stage03Scene
 		upbggrip.IsColl = false;
 		Kit.Thing("obj_3_stairs", hall, 6f, 1.5f, 2f, 3f, m.OnStaris);
 		Kit.Thing("obj_3_enemy", hall, 6f, -2.5f, 1f, 2f, m.OnEnemy);
+		Kit.Thing("obj_3_storeroom", hall, -3f, -2.5f, 1.5f, 2f, f.stage.OnBg3_Door);
+		Kit.Room("倉庫", f.rooms);
 		var panel = Kit.Thing("obj_3_syouji", hall, -1f, 3.8f, 3f, 1f);
 		var syouji = panel.gameObject.AddComponent<St03_Syouji>().Set("dragobj", panel)
 			.Set("dragrange", Range("obj_3_syouji_range", hall, -1f, 3.8f, 2f, 1f));

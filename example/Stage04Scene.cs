@@ -7,7 +7,7 @@ static class Stage04Scene
 {
 	public static void Build()
 	{
-		var f = new StageFrame<Stage04>("Stage04", new string[0], new string[0], new string[0]);
+		var f = new StageFrame<Stage04>("Stage04", new[] { "大広間" }, new string[0], new string[0]);
 		Stage04 m = f.manager;
 		StageBehavior s = f.stage;
 		GameObject root = m.gameObject;
@@ -25,6 +25,9 @@ static class Stage04Scene
 		var door = Kit.Thing("door", hall, 6f, 0f, 2f, 4f, m.OnDoor);
 		var doorlock = Kit.Thing("door_lock", door.transform, 0f, -1.5f, 0.5f, 0.5f, m.OnUseKey);
 		doorlock.transform.localPosition += new Vector3(0f, 0f, -0.1f);
+
+		Kit.Thing("obj_4_hall_door", hall, -3f, 3f, 1.5f, 2f, s.OnBg4_Door);
+		Kit.Room("大広間", f.rooms);
 
 		Transform wallview = Kit.Room("2F廊下の壁", f.rooms, false, -1f);
 		var bow = Kit.Thing("bow_arrow", wallview, -3f, 0f, 2f, 1f, m.OnGetBowArrow);

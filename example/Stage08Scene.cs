@@ -7,7 +7,7 @@ static class Stage08Scene
 {
 	public static void Build()
 	{
-		var f = new StageFrame<Stage08>("Stage08", new string[0], new string[0], new string[0]);
+		var f = new StageFrame<Stage08>("Stage08", new[] { "隠し部屋" }, new string[0], new string[0]);
 		Stage08 m = f.manager;
 		StageBehavior s = f.stage;
 
@@ -26,6 +26,8 @@ static class Stage08Scene
 		mokuton.IsRender = false;
 		mokuton.IsColl = false;
 		f.Mokuton(mokuton);
+
+		Kit.Thing("obj_8_stairs", Kit.Room("大広間", f.rooms), 0f, 0f, 2f, 3f, s.OnBg6_Stairs);
 
 		Transform lockview = Kit.Room("箱の鍵", f.rooms, false, -1f);
 		var boxlock = Kit.Obj("box_lock", lockview).AddComponent<RotationLock>();

@@ -31,6 +31,16 @@ public class StageTests
 	}
 
 	[Fact]
+	public void BackGoesOneRoomTowardTheStart()
+	{
+		var play = new Play("Stage08");
+		play.Do("tap textwindow");
+		Assert.Contains("room: 大広間 (大広間)", play.Do("tap back"));
+		Assert.DoesNotContain("back", play.Do("look"));
+		Assert.Contains("room: 隠し部屋 (隠し部屋)", play.Do("tap obj_8_stairs"));
+	}
+
+	[Fact]
 	public void TapsDuringTheFadeAreIgnored()
 	{
 		var play = Opened();
