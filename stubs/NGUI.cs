@@ -12,7 +12,6 @@ public class UIWidget : MonoBehaviour
 
 public class UI2DSprite : UIWidget
 {
-	public Sprite sprite2D;
 	public GameObject cachedGameObject { get { return gameObject; } }
 }
 

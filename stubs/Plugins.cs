@@ -17,7 +17,6 @@ namespace Malee
 
 public class AudioObject
 {
-	public string id;
 	public float clipLength;
 	public float volume = 1f;
 	internal float start;
@@ -36,7 +35,7 @@ public static class AudioController
 
 	public static AudioObject Play(string audioID)
 	{
-		var audio = new AudioObject { id = audioID, clipLength = ClipLength, start = Time.time };
+		var audio = new AudioObject { clipLength = ClipLength, start = Time.time };
 		playing[audioID] = audio;
 		Played.Add(audioID);
 		return audio;

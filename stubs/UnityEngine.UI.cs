@@ -5,10 +5,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-	public class Image : Behaviour
-	{
-		public Color color = Color.white;
-	}
+	public class Image : Behaviour { }
 
 	public class Canvas : Behaviour { }
 
@@ -33,8 +30,5 @@ namespace UnityEngine.UI
 
 namespace TMPro
 {
-	public class TextMeshProUGUI : UnityEngine.Behaviour
-	{
-		public string text;
-	}
+	public class TextMeshProUGUI : UnityEngine.Behaviour { }
 }

@@ -49,8 +49,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
@@ -58,7 +56,6 @@ namespace UnityEngine
 		internal Scene scene;
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -107,7 +104,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls every method of that name, with no argument or one, on this object's scripts.</summary>
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value = null)
 		{
 			foreach (var b in components.OfType<MonoBehaviour>().ToList()) {
 				MethodInfo m = EngineHost.Find(b.GetType(), methodName);
@@ -115,7 +112,6 @@ namespace UnityEngine
 				m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { value });
 			}
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 	}
 
 	public class Component : Object
@@ -154,8 +150,6 @@ namespace UnityEngine
 		{
 			get { Vector3 p = parentTransform == null ? Vector3.one : parentTransform.lossyScale; return new Vector3(p.x * localScale.x, p.y * localScale.y, p.z * localScale.z); }
 		}
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
@@ -351,7 +345,6 @@ namespace UnityEngine
 	{
 		internal class Clip { public float length; public GameObject receiver; public string function; public string argument; }
 		internal Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
-		public string state { get; private set; }
 
 		public void SetClip(string state, float length, GameObject receiver, string function, string argument = null)
 		{
@@ -360,7 +353,6 @@ namespace UnityEngine
 		public void Play(string stateName)
 		{
 			if (!isActiveAndEnabled) return;
-			state = stateName;
 			Clip clip;
 			if (clips.TryGetValue(stateName, out clip) && clip.function != null) {
 				EngineHost.clipevents.Add(new KeyValuePair<float, Action>(Time.time + clip.length, () => clip.receiver.SendMessage(clip.function, clip.argument)));
