@@ -16,9 +16,7 @@ static class Stage02Scene
 		var scroll = Kit.Thing("obj_2_scroll", hall, -5f, -2f, 1f, 1f, m.OnGetMokutonScroll);
 		var shuriken = Kit.Thing("obj_2_shuriken", hall, -3f, -3f, 1f, 1f, m.OnGetShuriken);
 		var glass = Kit.Thing("obj_2_glass", hall, 0f, 1f, 1f, 1f, s.OnNoneGetItem);
-		GameObject rope = Kit.Obj("obj_2_rope", hall, 0f, 3f);
-		rope.tag = "ningu";
-		rope.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 2f);
+		GameObject rope = Kit.Target("obj_2_rope", hall, 0f, 3f, 0.5f, 2f);
 		var door = Kit.Thing("obj_2_stairs_door", hall, 5f, 0f, 2f, 4f, m.OnStairsDoor);
 		Kit.Thing("wall", hall, -5f, 2f, 2f, 2f, () => s.OnBgUpShow("地下の廊下の壁"));
 		var light = Kit.Obj("torch_light", hall, 3f, 3f).AddComponent<SpriteGroupTweenAlpha>();
@@ -29,13 +27,8 @@ static class Stage02Scene
 			.Set("groups", new System.Collections.Generic.List<SpriteRenderer> { Kit.Picture("shadow_1", hall, 4f, -3f) });
 
 		Transform wallview = Kit.Room("地下の廊下の壁", f.rooms, false, -1f);
-		GameObject scrollwall = Kit.Obj("up_2_scroll_03", wallview, 0f, 0f);
-		scrollwall.tag = "ningu";
-		scrollwall.AddComponent<BoxCollider2D>().size = new Vector2(3f, 3f);
-		var mokuton = Kit.Thing("wall_mokuton", wallview, 0f, 0f, 3f, 3f);
-		mokuton.IsRender = false;
-		mokuton.IsColl = false;
-		f.Mokuton(mokuton);
+		Kit.Target("up_2_scroll_03", wallview, 0f, 0f, 3f, 3f);
+		f.Mokuton(wallview, 0f, 0f, 3f, 3f);
 
 		Transform lockview = Kit.Room("地下の階段の鍵", f.rooms, false, -1f);
 		var stairslock = Kit.Obj("stairs_lock", lockview).AddComponent<Text3DLock>();

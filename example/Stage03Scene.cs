@@ -34,10 +34,7 @@ static class Stage03Scene
 			.Set("dragrange", Range("obj_3_syouji_range", hall, -1f, 3.8f, 2f, 1f));
 		panel.ondown.AddListener(syouji.Down);
 		panel.onrelease.AddListener(syouji.Release);
-		var mokuton = Kit.Thing("wall_mokuton", hall, 0f, 0f);
-		mokuton.IsRender = false;
-		mokuton.IsColl = false;
-		f.Mokuton(mokuton);
+		f.Mokuton(hall, 0f, 0f, 1f, 1f);
 
 		Transform room = Kit.Room("1F廊下の個室アップ", f.rooms, false, -1f);
 		var roompanel = Kit.Thing("up_3_private_room", room, 0f, 0f, 6f, 4f);

@@ -31,14 +31,9 @@ static class Stage04Scene
 
 		Transform wallview = Kit.Room("2F廊下の壁", f.rooms, false, -1f);
 		var bow = Kit.Thing("bow_arrow", wallview, -3f, 0f, 2f, 1f, m.OnGetBowArrow);
-		GameObject scrollwall = Kit.Obj("up_2_scroll_02", wallview, 2f, 0f);
-		scrollwall.tag = "ningu";
-		scrollwall.AddComponent<BoxCollider2D>().size = new Vector2(3f, 3f);
-		var mokuton = Kit.Thing("wall_mokuton", wallview, 2f, 0f, 3f, 3f);
-		mokuton.IsRender = false;
-		mokuton.IsColl = false;
+		Kit.Target("up_2_scroll_02", wallview, 2f, 0f, 3f, 3f);
+		var mokuton = f.Mokuton(wallview, 2f, 0f, 3f, 3f);
 		mokuton.IsActive = false;
-		f.Mokuton(mokuton);
 
 		Transform vaseview = Kit.Room("左の壺", f.rooms, false, -1f);
 		var vase = Kit.Thing("leftvase", vaseview, 0f, 0f, 1.5f, 3f, m.OnUseArrow);

@@ -19,13 +19,8 @@ static class Stage08Scene
 		var wood = Kit.Thing("obj_8_wood", room, 3f, -3f, 2f, 0.5f, m.OnGetWood);
 		var curtain = Kit.Thing("obj_8_curtain", room, 0f, 3.5f, 4f, 1f, m.OnUseHookRope);
 		Kit.Thing("obj_8_window", room, 0f, 1f, 2f, 2f, m.OnWindow);
-		GameObject door = Kit.Obj("st8_door", room, 5f, 0f);
-		door.tag = "ningu";
-		door.AddComponent<BoxCollider2D>().size = new Vector2(2f, 4f);
-		var mokuton = Kit.Thing("wall_mokuton", room, -6f, 2f, 2f, 2f);
-		mokuton.IsRender = false;
-		mokuton.IsColl = false;
-		f.Mokuton(mokuton);
+		Kit.Target("st8_door", room, 5f, 0f, 2f, 4f);
+		f.Mokuton(room, -6f, 2f, 2f, 2f);
 
 		Kit.Thing("obj_8_stairs", Kit.Room("大広間", f.rooms), 0f, 0f, 2f, 3f, s.OnBg6_Stairs);
 

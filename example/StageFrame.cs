@@ -120,11 +120,16 @@ class StageFrame<T> where T : BaseGameManager
 		Kit.Button("scroll", scrollobj.transform, 0f, 4f, scrollobj, "OnScroll");
 	}
 
-	/// <summary>StageBehavior's wall for 木遁 (its bg02), and the scrolls OnMokutonSwitch toggles.</summary>
-	public void Mokuton(BgObjEvent wall, params UpObjEvent[] scrolls)
+	/// <summary>StageBehavior's wall drawn by 木遁 (its bg02), hidden and untappable until then, and the
+	/// scrolls OnMokutonSwitch toggles.</summary>
+	public BgObjEvent Mokuton(Transform parent, float x, float y, float w, float h, params UpObjEvent[] scrolls)
 	{
+		var wall = Kit.Thing("wall_mokuton", parent, x, y, w, h);
+		wall.IsRender = false;
+		wall.IsColl = false;
 		stage.bg02 = new StageBehavior.Bg02 { wallmokuton = wall };
 		stage.Set("mokuton_scrolls", Kit.List<UpObjEventList, UpObjEvent>(scrolls));
+		return wall;
 	}
 
 	/// <summary>An item close-up, hidden until shown.</summary>

@@ -5,12 +5,6 @@ using Xunit;
 
 public class SelectTests
 {
-	static readonly string[] Stage02Clear = { "tap textwindow", "tap textwindow", "tap obj_2_shuriken", "tap textwindow", "tap close",
-		"drag 手裏剣 obj_2_rope", "tap textwindow", "tap up_2_glass", "tap up_2_notes_01", "tap close",
-		"tap obj_2_scroll", "tap textwindow", "tap close", "tap wall", "drag 木遁 up_2_scroll_03", "tap textwindow", "tap textwindow",
-		"tap left", "tap obj_2_prison_door", "tap obj_2_stairs_door", "tap lock_1", "tap lock_2", "tap lock_2",
-		"tap lock_3", "tap lock_3", "tap lock_3", "tap textwindow", "tap textwindow" };
-
 	static GameObject Find(string name)
 	{
 		return EngineHost.Objects.First(o => o.name == name);
@@ -20,7 +14,7 @@ public class SelectTests
 	public void TheNextStageIsReleasedAfterAClear()
 	{
 		var play = new Play("Stage02");
-		Assert.Contains("[Result]", play.Do(Stage02Clear));
+		Assert.Contains("[Result]", play.Do(Stage02Tests.ToClear));
 		PlayerPrefs.SetInt("stage2_release", 1);
 		Act.ActData.Values["stselect_showrate"] = 100;
 		SceneMerge.LoadLevel("StageSelect");

@@ -1,11 +1,15 @@
-using UnityEngine;
+using System.Linq;
 using Xunit;
 
 public class Stage02Tests
 {
-	static readonly string[] Opening = { "tap textwindow", "tap textwindow" };
+	internal static readonly string[] Opening = { "tap textwindow", "tap textwindow" };
 	static readonly string[] Shuriken = { "tap obj_2_shuriken", "tap textwindow", "tap close" };
-	static readonly string[] Mokuton = { "tap obj_2_scroll", "tap textwindow", "tap close", "tap wall", "drag 木遁 up_2_scroll_03", "tap textwindow", "tap textwindow" };
+	internal static readonly string[] Mokuton = { "tap obj_2_scroll", "tap textwindow", "tap close", "tap wall", "drag 木遁 up_2_scroll_03", "tap textwindow", "tap textwindow" };
+	static readonly string[] Door = { "tap obj_2_prison_door", "tap obj_2_stairs_door", "tap lock_1", "tap lock_2", "tap lock_2", "tap lock_3", "tap lock_3", "tap lock_3" };
+	/// <summary>Every command from the start to the clear.</summary>
+	internal static readonly string[] ToClear = Opening.Concat(Shuriken).Concat(new[] { "drag 手裏剣 obj_2_rope", "tap textwindow", "tap up_2_glass", "tap close" })
+		.Concat(Mokuton).Concat(new[] { "tap left" }).Concat(Door).Concat(Opening).ToArray();
 
 	[Fact]
 	public void PlaysFromItsStartToItsClear()
@@ -21,7 +25,7 @@ public class Stage02Tests
 		play.Do("tap close");
 		play.Do(Mokuton);
 		Assert.Contains("room: 地下牢 (牢屋)", play.Do("tap left"));
-		play.Do("tap obj_2_prison_door", "tap obj_2_stairs_door", "tap lock_1", "tap lock_2", "tap lock_2", "tap lock_3", "tap lock_3", "tap lock_3");
+		play.Do(Door);
 		Assert.Contains("line: （入力_正解_", play.Screen);
 		Assert.Contains("line: （扉開ける）", play.Do("tap textwindow"));
 		string end = play.Do("tap textwindow");

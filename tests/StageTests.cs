@@ -8,7 +8,7 @@ public class StageTests
 	static Play Opened()
 	{
 		var play = new Play("Stage02");
-		play.Do("tap textwindow", "tap textwindow");
+		play.Do(Stage02Tests.Opening);
 		return play;
 	}
 
@@ -21,7 +21,7 @@ public class StageTests
 	public void ARoomMoveFadesAndShowsItsLocationAndArrows()
 	{
 		var play = Opened();
-		play.Do("tap obj_2_scroll", "tap textwindow", "tap close", "tap wall", "drag 木遁 up_2_scroll_03", "tap textwindow", "tap textwindow");
+		play.Do(Stage02Tests.Mokuton);
 		AudioController.Played.Clear();
 		Assert.Contains("room: 地下牢 (牢屋)", play.Do("tap left"));
 		Assert.Contains("btn_move", AudioController.Played);
@@ -44,7 +44,7 @@ public class StageTests
 	public void TapsDuringTheFadeAreIgnored()
 	{
 		var play = Opened();
-		play.Do("tap obj_2_scroll", "tap textwindow", "tap close", "tap wall", "drag 木遁 up_2_scroll_03", "tap textwindow", "tap textwindow");
+		play.Do(Stage02Tests.Mokuton);
 		play.Shell.Tappables().First(t => t.Key == "left").Value();
 		EngineHost.Step();
 		Assert.True(CameraFade.IsActive);
@@ -58,7 +58,8 @@ public class StageTests
 	public void AnItemLinePlaysOncePerSaveTag()
 	{
 		var play = Opened();
-		play.Do("tap obj_2_scroll", "tap textwindow", "tap close", "tap wall", "drag 木遁 up_2_scroll_03", "tap textwindow", "tap textwindow", "tap left");
+		play.Do(Stage02Tests.Mokuton);
+		play.Do("tap left");
 		Assert.Contains("line: （アイテム入手時_", play.Do("tap obj_2_straw"));
 		play.Do("tap textwindow");
 		Assert.DoesNotContain("line:", play.Do("tap obj_2_straw"));
