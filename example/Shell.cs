@@ -96,13 +96,13 @@ public class Shell
 	public IEnumerable<KeyValuePair<string, Action>> Tappables()
 	{
 		InputEventTrigger trigger = Live<InputEventTrigger>().FirstOrDefault();
+		BgCamera bgcamera = Live<BgCamera>().FirstOrDefault();
 		foreach (GameObject go in EngineHost.Objects.Where(o => o.activeInHierarchy).ToList()) {
 			var coll = go.GetComponent<Collider2D>();
 			var button = go.GetComponent<Button>();
 			if (coll != null && coll.enabled && go.GetComponent<BgObjEvent>() != null && trigger != null) {
 				if (Physics2D.OverlapPoint(coll.bounds.center) != coll) continue;
-				Camera camera = Live<BgCamera>().First().GetCamera;
-				Vector3 viewport = camera.WorldToViewportPoint(coll.bounds.center);
+				Vector3 viewport = bgcamera.GetCamera.WorldToViewportPoint(coll.bounds.center);
 				yield return new KeyValuePair<string, Action>(go.name, () => { trigger.Press(viewport); trigger.Release(); });
 			}
 			else if (coll != null && coll.enabled && (go.GetComponent<UIButtonMessage>() != null || go.GetComponent<UI.UIButtonObj>() != null || go.GetComponent<TextWindow>() != null)) {

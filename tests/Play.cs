@@ -29,4 +29,12 @@ class Play
 	}
 
 	public string Screen { get { return output.ToString(); } }
+
+	/// <summary>The screen shows the result after stage was cleared and the next released.</summary>
+	public static void AssertCleared(string screen, int stage)
+	{
+		Assert.Contains("[Result]", screen);
+		Assert.Contains("saved: stage" + stage + "_clear = 1", screen);
+		Assert.Contains("saved: stage" + (stage + 1) + "_release = 1", screen);
+	}
 }

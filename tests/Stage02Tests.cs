@@ -29,9 +29,7 @@ public class Stage02Tests
 		Assert.Contains("line: （入力_正解_", play.Screen);
 		Assert.Contains("line: （扉開ける）", play.Do("tap textwindow"));
 		string end = play.Do("tap textwindow");
-		Assert.Contains("[Result]", end);
-		Assert.Contains("saved: stage2_clear = 1", end);
-		Assert.Contains("saved: stage3_release = 1", end);
+		Play.AssertCleared(end, 2);
 	}
 
 	[Fact]

@@ -20,9 +20,7 @@ public class Stage03Tests
 		play.Do("tap textwindow");
 		Assert.Contains("line: （見張りに正解を言う）", play.Do("type かわせみ"));
 		string end = play.Do("tap textwindow");
-		Assert.Contains("[Result]", end);
-		Assert.Contains("saved: stage3_clear = 1", end);
-		Assert.Contains("saved: stage4_release = 1", end);
+		Play.AssertCleared(end, 3);
 	}
 
 	[Fact]

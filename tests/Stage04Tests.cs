@@ -38,9 +38,7 @@ public class Stage04Tests
 		Assert.DoesNotContain("door_lock", play.Do("tap textwindow", "look"));
 		Assert.Contains("line: （クリア）", play.Do("tap door"));
 		string end = play.Do("tap textwindow");
-		Assert.Contains("[Result]", end);
-		Assert.Contains("saved: stage4_clear = 1", end);
-		Assert.Contains("saved: stage5_release = 1", end);
+		Play.AssertCleared(end, 4);
 	}
 
 	[Fact]

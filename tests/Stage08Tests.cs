@@ -54,9 +54,7 @@ public class Stage08Tests
 		Assert.Contains("line: （凧を組み立てる）", play.Do("tap textwindow", "tap up_8_frame"));
 		Assert.Contains("items: 凧(item_8_kite)", play.Screen);
 		string end = play.Do("tap textwindow", "tap close", "tap obj_8_window");
-		Assert.Contains("[Result]", end);
-		Assert.Contains("saved: stage8_clear = 1", end);
-		Assert.Contains("saved: stage9_release = 1", end);
+		Play.AssertCleared(end, 8);
 	}
 
 	[Fact]
