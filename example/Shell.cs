@@ -1,5 +1,5 @@
 // Unity's part: the frame loop and the player's input, one command a line, each through the game's own
-// input path (room taps through InputEventTrigger, NGUI clicks to colliders, Unity UI buttons, drags
+// input path (room taps and slides through InputEventTrigger, NGUI clicks to colliders, Unity UI buttons, drags
 // of the scroll's tools, the input field). After each command it runs frames until nothing is under
 // way, then prints what the screen shows.
 using System;
@@ -17,20 +17,34 @@ using UI.StageSelect;
 public class Shell
 {
 	readonly TextWriter output;
+	readonly string savefile;
 	Dictionary<string, int> prefs = new Dictionary<string, int>();
+	Transform slid;
 
-	public Shell(TextWriter output) { this.output = output; }
+	/// <summary>savefile keeps the saved values from one start to the next, as Unity keeps PlayerPrefs
+	/// on disk; without it they stay in memory.</summary>
+	public Shell(TextWriter output, string savefile = null) { this.output = output; this.savefile = savefile; }
 
 	/// <summary>A fresh start of the game at scene.</summary>
 	public void Boot(string scene)
 	{
 		EngineHost.Reset();
+		if (savefile != null && File.Exists(savefile)) {
+			foreach (string[] pair in File.ReadAllLines(savefile).Select(l => l.Split('\t'))) PlayerPrefs.SetInt(pair[0], int.Parse(pair[1]));
+		}
+		prefs = EngineHost.Prefs.ToDictionary(p => p.Key, p => p.Value);
 		AudioController.Played.Clear();
 		Scenes.Register();
 		EngineHost.Boot(typeof(BaseGameManager).Assembly);
 		SceneMerge.LoadLevel(scene);
 		Settle();
 		Print();
+	}
+
+	/// <summary>Writes the saved values to the save file for the next start.</summary>
+	public void Save()
+	{
+		if (savefile != null) File.WriteAllLines(savefile, EngineHost.Prefs.Select(p => p.Key + "\t" + p.Value));
 	}
 
 	public void Execute(string line)
@@ -47,7 +61,7 @@ public class Shell
 
 	string Run(string[] w)
 	{
-		float seconds;
+		float seconds, dx, dy;
 		switch (w[0]) {
 			case "look":
 				return "tappable: " + string.Join(", ", Tappables().Select(t => t.Key).Distinct());
@@ -59,6 +73,10 @@ public class Shell
 				return null;
 			case "drag":
 				return w.Length == 3 ? Drag(w[1], w[2]) : "usage: drag TOOL NAME";
+			case "slide":
+				if (w.Length != 4 || !float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+					|| !float.TryParse(w[3], NumberStyles.Float, CultureInfo.InvariantCulture, out dy)) return "usage: slide NAME DX DY";
+				return Slide(w[1], new Vector3(dx, dy));
 			case "type":
 				InputField field = Live<InputField>().FirstOrDefault(f => f.isActiveAndEnabled);
 				if (field == null) return "no input field on screen";
@@ -72,7 +90,7 @@ public class Shell
 				for (float t = 0f; t < seconds; t += EngineHost.FrameTime) EngineHost.Step();
 				return null;
 			default:
-				return "unknown command " + w[0] + " (look, tap, drag, type, wait)";
+				return "unknown command " + w[0] + " (look, tap, drag, slide, type, wait)";
 		}
 	}
 
@@ -134,6 +152,23 @@ public class Shell
 		return null;
 	}
 
+	/// <summary>Presses the room object at its centre as a tap does, moves the finger by move for a
+	/// frame and lets go.</summary>
+	string Slide(string name, Vector3 move)
+	{
+		GameObject target = EngineHost.Objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name && o.GetComponent<BgObjEvent>() != null);
+		if (target == null || !Tappables().Any(t => t.Key == name)) return "nothing to slide named " + name;
+		InputEventTrigger trigger = Live<InputEventTrigger>().First();
+		Camera camera = Live<BgCamera>().First().GetCamera;
+		Vector3 centre = target.GetComponent<Collider2D>().bounds.center;
+		trigger.Press(camera.WorldToViewportPoint(centre));
+		trigger.Move(camera.WorldToViewportPoint(centre + move));
+		EngineHost.Step();
+		trigger.Release();
+		slid = target.transform;
+		return null;
+	}
+
 	public void Print()
 	{
 		var lines = new List<string> { "[" + SceneManager.GetActiveScene().name + "]" };
@@ -145,6 +180,12 @@ public class Shell
 			if (manager.GetTextWindow.IsActive) lines.Add("line: " + manager.GetTextWindow.Text);
 			if (manager.GetUpScreen.IsShow) lines.Add("close-up: " + manager.GetUpScreen.GetUpObjTag);
 			lines.Add("items: " + string.Join(", ", manager.GetItem.Slots.Select(s => s.Info.tag + "(" + s.Info.path + ")")));
+			foreach (Component padlock in Live<Text3DLock>().Cast<Component>().Concat(Live<RotationLock>())) {
+				lines.Add("lock: " + string.Join(" ", padlock.GetComponentsInChildren<ButtonTextMesh>().Select(b => b.Value)));
+			}
+			if (slid != null) lines.Add(slid.name + " at (" + Math.Round(slid.position.x, 2).ToString(CultureInfo.InvariantCulture)
+				+ ", " + Math.Round(slid.position.y, 2).ToString(CultureInfo.InvariantCulture) + ")");
+			slid = null;
 			lines.Add("tools: " + string.Join(" ", Live<DragDropNingu>().Select(t => t.name)) + (manager.Ningu.IsOpen ? " (scroll open)" : " (scroll closed)"));
 		}
 		foreach (UIStageLevel level in Live<UIStageLevel>()) {
@@ -152,6 +193,9 @@ public class Shell
 		}
 		foreach (UIStageLevelUGUI level in Live<UIStageLevelUGUI>()) {
 			lines.Add(level.name + ": " + (level.IsRelease ? "released" : "locked") + (level.IsClear ? " (clear)" : ""));
+		}
+		foreach (UITutorial tutorial in Live<UITutorial>()) {
+			lines.Add("tutorial: " + (tutorial.GetComponent<Canvas>().enabled ? "open" : "closed"));
 		}
 		foreach (var pref in EngineHost.Prefs) {
 			int old;

@@ -9,11 +9,12 @@ class Play
 	readonly StringWriter output = new StringWriter();
 	public readonly Shell Shell;
 
-	/// <summary>A fresh start at scene; with saved, what earlier plays saved stays.</summary>
-	public Play(string scene, bool saved = false)
+	/// <summary>A fresh start at scene; with saved, what earlier plays saved stays; with savefile, the
+	/// start reads its saved values from there.</summary>
+	public Play(string scene, bool saved = false, string savefile = null)
 	{
 		if (!saved) UnityEngine.PlayerPrefs.DeleteAll();
-		Shell = new Shell(output);
+		Shell = new Shell(output, savefile);
 		Shell.Boot(scene);
 	}
 

@@ -30,6 +30,23 @@ public class SelectTests
 	}
 
 	[Fact]
+	public void WhatOneStartSavesTheNextStartReads()
+	{
+		string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".txt");
+		try {
+			var play = new Play("Stage02", savefile: file);
+			play.Do(Stage02Tests.ToClear);
+			play.Shell.Save();
+			string screen = new Play("StageSelect", savefile: file).Screen;
+			Assert.Contains("stage 3: ステージ3\n", screen.Replace("\r", ""));
+			Assert.DoesNotContain("saved: stage3_release", screen);
+		}
+		finally {
+			System.IO.File.Delete(file);
+		}
+	}
+
+	[Fact]
 	public void TheUnityUIScreenShowsTheFlagsAndLoadsAReleasedStage()
 	{
 		var play = new Play("StageSelectUGUI");
@@ -60,9 +77,8 @@ public class SelectTests
 	{
 		var play = new Play("StageSelectUGUI");
 		Assert.DoesNotContain("tutorial_close", play.Do("look"));
-		Assert.Contains("saved: tutorial = 1", play.Do("tap help"));
+		Assert.Contains("tutorial: open\nsaved: tutorial = 1", play.Do("tap help").Replace("\r", ""));
 		Assert.True(Find("tutorial_text").activeSelf);
 		Assert.Equal(1f, Find("scroll").GetComponent<ScrollRect>().verticalNormalizedPosition);
-		Assert.True(Find("tutorial").GetComponent<Canvas>().enabled);
 	}
 }

@@ -40,6 +40,7 @@ public class Stage02Tests
 		play.Do("tap obj_2_stairs_door", "tap lock_1", "tap lock_2", "tap lock_3");
 		string screen = play.Do("wait 2");
 		Assert.Contains("view: 地下の階段の鍵", screen);
+		Assert.Contains("lock: さ さ さ", screen);
 		Assert.DoesNotContain("line:", screen);
 	}
 

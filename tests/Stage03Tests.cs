@@ -1,6 +1,3 @@
-using System.Linq;
-using UnityEngine;
-using EscapeSystem;
 using Xunit;
 
 public class Stage03Tests
@@ -48,30 +45,14 @@ public class Stage03Tests
 	public void ThePanelsFollowTheFingerAndStayOverTheirRange()
 	{
 		var play = new Play("Stage03");
+		Assert.DoesNotContain("obj_3_syouji at (-0.75", play.Do("slide obj_3_syouji 0.25 0"));
 		play.Do("tap textwindow");
-		Assert.Equal((-0.75, 3.8), Drag("obj_3_syouji", 0.25f, 0f));
-		Assert.Equal((-0.5, 3.8), Drag("obj_3_syouji", 4f, 1f));
-		Assert.Equal((-1.5, 3.8), Drag("obj_3_syouji", -4f, -1f));
+		Assert.Contains("obj_3_syouji at (-0.75, 3.8)", play.Do("slide obj_3_syouji 0.25 0"));
+		Assert.Contains("obj_3_syouji at (-0.5, 3.8)", play.Do("slide obj_3_syouji 4 1"));
+		Assert.Contains("obj_3_syouji at (-1.5, 3.8)", play.Do("slide obj_3_syouji -4 -1"));
 		play.Do("tap obj_3_private_room");
-		Assert.Equal((0.5, 0.0), Drag("up_3_private_room", 0.5f, 0f));
-		Assert.Equal((1.0, 0.0), Drag("up_3_private_room", 5f, 2f));
-		Assert.Equal((-1.0, 0.0), Drag("up_3_private_room", -9f, -2f));
-	}
-
-	/// <summary>Presses the panel at its centre, moves the finger by (dx, dy) for a frame and lets go;
-	/// returns where the panel stays (x, y) once the finger moves on.</summary>
-	static (double, double) Drag(string name, float dx, float dy)
-	{
-		InputEventTrigger trigger = EngineHost.Objects.Select(o => o.GetComponent<InputEventTrigger>()).First(t => t != null);
-		Camera camera = EngineHost.Objects.Select(o => o.GetComponent<BgCamera>()).First(c => c != null).GetCamera;
-		Transform panel = EngineHost.Objects.First(o => o.name == name).transform;
-		Vector3 start = panel.position;
-		trigger.Press(camera.WorldToViewportPoint(start));
-		trigger.Move(camera.WorldToViewportPoint(start + new Vector3(dx, dy)));
-		EngineHost.Step();
-		trigger.Release();
-		trigger.Move(camera.WorldToViewportPoint(start));
-		EngineHost.Step();
-		return (System.Math.Round(panel.position.x, 2), System.Math.Round(panel.position.y, 2));
+		Assert.Contains("up_3_private_room at (0.5, 0)", play.Do("slide up_3_private_room 0.5 0"));
+		Assert.Contains("up_3_private_room at (1, 0)", play.Do("slide up_3_private_room 5 2"));
+		Assert.Contains("up_3_private_room at (-1, 0)", play.Do("slide up_3_private_room -9 -2"));
 	}
 }

@@ -65,6 +65,7 @@ public class Stage08Tests
 		play.Do(Dials(4, 6, 2, 4));
 		string screen = play.Do("wait 2");
 		Assert.Contains("view: 箱の鍵", screen);
+		Assert.Contains("lock: 4 6 2 4", screen);
 		Assert.DoesNotContain("line:", screen);
 		Assert.DoesNotContain("鉤爪", screen);
 	}
