@@ -1,7 +1,7 @@
 // Unity's part: the frame loop and the player's input, one command a line, each through the game's own
-// input path (room taps and slides through InputEventTrigger, NGUI clicks to colliders, Unity UI buttons, drags
-// of the scroll's tools, the input field). After each command it runs frames until nothing is under
-// way, then prints what the screen shows.
+// input path (room taps and slides through InputEventTrigger, NGUI clicks to colliders, Unity UI
+// buttons, drags of the scroll's tools, the input field). After each command it runs frames until
+// nothing is under way, then prints what the screen shows.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
