@@ -183,8 +183,7 @@ public class Shell
 			foreach (Component padlock in Live<Text3DLock>().Cast<Component>().Concat(Live<RotationLock>())) {
 				lines.Add("lock: " + string.Join(" ", padlock.GetComponentsInChildren<ButtonTextMesh>().Select(b => b.Value)));
 			}
-			if (slid != null) lines.Add(slid.name + " at (" + Math.Round(slid.position.x, 2).ToString(CultureInfo.InvariantCulture)
-				+ ", " + Math.Round(slid.position.y, 2).ToString(CultureInfo.InvariantCulture) + ")");
+			if (slid != null) lines.Add(string.Format(CultureInfo.InvariantCulture, "{0} at ({1}, {2})", slid.name, Math.Round(slid.position.x, 2), Math.Round(slid.position.y, 2)));
 			slid = null;
 			lines.Add("tools: " + string.Join(" ", Live<DragDropNingu>().Select(t => t.name)) + (manager.Ningu.IsOpen ? " (scroll open)" : " (scroll closed)"));
 		}
