@@ -110,7 +110,7 @@ public class Shell
 	}
 
 	/// <summary>What a tap can reach now, by name: room objects on top at their centre, NGUI colliders
-	/// with a click receiver, Unity UI buttons.</summary>
+	/// with a click receiver, Unity UI buttons whose canvas is shown.</summary>
 	public IEnumerable<KeyValuePair<string, Action>> Tappables()
 	{
 		InputEventTrigger trigger = Live<InputEventTrigger>().FirstOrDefault();
@@ -126,7 +126,7 @@ public class Shell
 			else if (coll != null && coll.enabled && (go.GetComponent<UIButtonMessage>() != null || go.GetComponent<UI.UIButtonObj>() != null || go.GetComponent<TextWindow>() != null)) {
 				yield return new KeyValuePair<string, Action>(go.name, () => go.SendMessage("OnClick"));
 			}
-			else if (button != null && button.enabled && button.interactable) {
+			else if (button != null && button.enabled && button.interactable && go.GetComponentInParent<Canvas>()?.enabled != false) {
 				yield return new KeyValuePair<string, Action>(go.name, button.onClick.Invoke);
 			}
 		}

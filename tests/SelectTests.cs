@@ -80,5 +80,11 @@ public class SelectTests
 		Assert.Contains("tutorial: open\nsaved: tutorial = 1", play.Do("tap help").Replace("\r", ""));
 		Assert.True(Find("tutorial_text").activeSelf);
 		Assert.Equal(1f, Find("scroll").GetComponent<ScrollRect>().verticalNormalizedPosition);
+		SceneMerge.LoadLevel("StageSelectUGUI");
+		play.Do("wait 0");
+		Assert.DoesNotContain("tutorial_close", play.Do("look"));
+		play.Do("tap help");
+		Assert.Contains("tutorial: closed", play.Do("tap tutorial_close"));
+		Assert.False(Find("tutorial_text").activeSelf);
 	}
 }
