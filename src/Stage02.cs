@@ -74,8 +74,8 @@ public class Stage02 : BaseGameManager {
         stairs_lock.OnCheck += StairsDoorLockCheck;
         stairs_lock.OnStringChange += StairsDoorLockChange;
 
-        // Slot 0 of the ningu set is marked as already owned when this stage starts.
-        Ningu[0] = true;
+        // 口寄せ is marked as already owned when this stage starts.
+        Ningu[(int)UINingu.Index.口寄せ] = true;
     }
 
     /*
@@ -214,13 +214,13 @@ public class Stage02 : BaseGameManager {
         if (hitobj.name == "up_2_scroll_03" && item.IsIndexCheck(UINingu.Index.木遁) && stagebehavior.IsMokutonOpen)
         {
             //木遁使った時の処理
-            hitobj.tag = "Untagged";
+            hitobj.tag = UINingu.DefaultTag;
             StartCoroutine(IUseMokuton());
         }
         else if (hitobj.name == "obj_2_rope" && item.IsIndexCheck(UINingu.Index.手裏剣))
         {
             //手裏剣使った時の処理
-            hitobj.tag = "Untagged";
+            hitobj.tag = UINingu.DefaultTag;
             OnUseShuriken();
         }
     }

@@ -124,9 +124,10 @@ public class Stage03 : BaseGameManager {
         OnBgShowEvent += (string bgtag) => { OnBgShow(bgtag); };
         OnBgCloseEvent += (string bgtag) => { OnBgClose(bgtag); };
 
-        // The scroll, shuriken and blade are held from the start, because this stage does not hand
-        // them out.
-        Ningu.GetItems(new int[] { 0, 1, 5 });// ステージ始まる時は手裏剣、巻物、忍者刀ゲットしてる
+        // These three are held from the start, because this stage does not hand them out.
+        Ningu.GetItems((int)UINingu.Index.口寄せ,
+                        (int)UINingu.Index.木遁,
+                        (int)UINingu.Index.手裏剣);
 
         input = SceneMerge.GetSceneRootObject<UIInputUGUI>("OtherUI");
         // The password field belongs to another merged scene; when it is not found, no password
@@ -285,12 +286,12 @@ public class Stage03 : BaseGameManager {
             {
                 // Untagging stops the same target from taking the blade again during its
                 // animation.
-                hitobj.tag = "Untagged";
+                hitobj.tag = UINingu.DefaultTag;
                 UseBlade(0);
             }
             else if (hitobj.name == "up_3_ivy")
             {
-                hitobj.tag = "Untagged";
+                hitobj.tag = UINingu.DefaultTag;
                 UseBlade(1);
             }
         }

@@ -62,7 +62,10 @@ public class Stage04 : BaseGameManager
             OnBgClose(bgtag);
         };
         //テスト時使用アイテムをセットする。
-        Ningu.GetItems(new int[]{0, 1, 5, 6});
+        Ningu.GetItems((int)UINingu.Index.口寄せ,
+                        (int)UINingu.Index.木遁,
+                        (int)UINingu.Index.手裏剣,
+                        (int)UINingu.Index.忍者刀);
         // This is the vase arrow's local starting position, and it is restored after the arrow is
         // pulled out.
         init_vasearrow = new Vector3(0.02f, -0.29f, 0f);
@@ -138,12 +141,12 @@ public class Stage04 : BaseGameManager
     {
         base.OnNinguMove(hitobj, item);
         stagebehavior.ScrollMove(hitobj, item);
-        // Item 1 can only be used on the scroll once the mokuton is open and the bow and arrow has
-        // been taken down. Item 0 is only valid on the mouse.
-        if (item.Index == 1)
+        // 木遁 can only be used on the scroll once the mokuton is open and the bow and arrow has
+        // been taken down. 口寄せ is only valid on the mouse.
+        if (item.IsIndexCheck(UINingu.Index.木遁))
             item.IsUse = hitobj.name == "up_2_scroll_02" && stagebehavior.IsMokutonOpen
                          && !this.item.bow_aroow.IsActive;
-        else if (item.Index == 0)
+        else if (item.IsIndexCheck(UINingu.Index.口寄せ))
             item.IsUse = hitobj.name == "up_1_mouse_2";
     }
 
@@ -151,7 +154,7 @@ public class Stage04 : BaseGameManager
     {
         base.OnNinguRelease(hitobj, item);
         stagebehavior.ScrollRelease(hitobj, item);
-        if (item.IsUse && item.Index == 1)
+        if (item.IsUse && item.IsIndexCheck(UINingu.Index.木遁))
         {
             if (hitobj.name == "up_2_scroll_02")
             {
@@ -161,14 +164,14 @@ public class Stage04 : BaseGameManager
                     TextWindowShow_Stage("弓矢が邪魔");
             }
         }
-        else if (item.IsUse && item.Index == 0)
+        else if (item.IsUse && item.IsIndexCheck(UINingu.Index.口寄せ))
         {
             if (hitobj.name == "up_1_mouse_2")
             {
                 // The mouse is deactivated and untagged before its animation starts, so it cannot
                 // be hit again while the sequence runs.
                 mouse.IsActive = false;
-                hitobj.tag = "Untagged";
+                hitobj.tag = UINingu.DefaultTag;
                 EventLock(true, true);
                 StartCoroutine(IUseMouse());
             }
