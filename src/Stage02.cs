@@ -112,7 +112,7 @@ public class Stage02 : BaseGameManager {
         yield return null;
         // The callback runs only after the dust cleanup and one extra frame, so the clear screen
         // never appears over leftover particles.
-        if (action != null) action(); ;
+        if (action != null) action();
     }
     /*
      * ステージクリアイベント
@@ -357,7 +357,7 @@ public class Stage02 : BaseGameManager {
         OnBgUpClose();
         EventLock(true, true);
 
-        AudioObject audio = AudioController.Play("lock_open");
+        AudioController.Play("lock_open");
         yield return stagebehavior.IInputSerif();
         // The lock is set again after the dialogue, because the door must stay locked until
         // DoorOpenFinish starts the clear.

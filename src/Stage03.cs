@@ -167,7 +167,7 @@ public class Stage03 : BaseGameManager {
         yield return IDustClean();
 
         yield return null;
-        if (action != null) action(); ;
+        if (action != null) action();
     }
     /*
      * ステージクリアイベント
@@ -267,8 +267,7 @@ public class Stage03 : BaseGameManager {
         {
             // The blade works only on the sliding door close-up and the ivy; index 0 and 1 below
             // pick the matching action.
-            bool flag = (hitobj.name == "up_common_c_sliding_door_02" || hitobj.name == "up_3_ivy");
-            item.IsUse = flag;
+            item.IsUse = (hitobj.name == "up_common_c_sliding_door_02" || hitobj.name == "up_3_ivy");
         }
     }
 

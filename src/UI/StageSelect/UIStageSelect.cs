@@ -71,7 +71,7 @@ namespace UI.StageSelect
 				// The template itself becomes the first entry; later entries are clones under the
 				// same parent.
 				if (i == 0) {
-					newlevel = baselevel.GetComponent<UIStageLevel> ();
+					newlevel = baselevel;
 				} else {
 					newlevel = baselevel.Parent.AddChild (baselevel.gameObject).GetComponent<UIStageLevel> ();
 				}

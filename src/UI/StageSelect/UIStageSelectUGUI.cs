@@ -79,7 +79,6 @@ namespace UI.StageSelect
 				return;
 			}
 			AdInterstitial.IsExclusion = false;
-			AdInterstitial.IsExclusion = false;
 			StartCoroutine (IOnButton ("Home"));
 		}
 
