@@ -180,8 +180,8 @@ public class Stage04 : BaseGameManager
 
     public void OnMouse()
     {
-        string imgtext = !Session.GetBool("st4_tall") ? "話を聞く前鼠" : "話を聞いた後鼠";
-        TextWindowShow_Stage(imgtext);
+        string calltag = !Session.GetBool("st4_tall") ? "話を聞く前鼠" : "話を聞いた後鼠";
+        TextWindowShow_Stage(calltag);
     }
 
     public void OnFlagSyoujiTalk()
@@ -272,11 +272,11 @@ public class Stage04 : BaseGameManager
     /// This is called from the animation with the finished clip's name, and clips it does not know
     /// are ignored.
     /// </summary>
-    public void ArrowAnimaFinish(string finishatg)
+    public void ArrowAnimaFinish(string finishtag)
     {
-        if(finishatg == "move_down")
+        if(finishtag == "move_down")
             StartCoroutine(IArrowMoveDownFinish());
-        else if(finishatg == "move_up")
+        else if(finishtag == "move_up")
             StartCoroutine(IArrowMoveUpFinish());
     }
 
@@ -385,15 +385,15 @@ public class Stage04 : BaseGameManager
     /// </summary>
     private bool StoneCheck()
     {
-        List<int> p2 = new List<int>();
+        List<int> rendered = new List<int>();
         for (int i = 0; i < stones.Count; i++)
         {
             if (stones[i].IsRender)
-                p2.Add(i);
-            if (p2.Count == gostone_answer.Count)
+                rendered.Add(i);
+            if (rendered.Count == gostone_answer.Count)
                 break;
         }
-        return MyExtention.ListEqual(p2, gostone_answer);
+        return MyExtention.ListEqual(rendered, gostone_answer);
     }
 
     private IEnumerator IGoBoardOpen()

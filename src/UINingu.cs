@@ -5,9 +5,6 @@ using UnityEngine;
 
 using Malee;
 
-/// <summary>
-/// 完了
-/// </summary>
 public class UINingu : MonoBehaviour, UI.IUIObject
 {
     #region ItemClass
@@ -124,7 +121,7 @@ public class UINingu : MonoBehaviour, UI.IUIObject
     Camera uicamera;
     #endregion
     #region Field
-    Camera vimecamera;
+    Camera bgcamera;
     BaseGameManager manager;
     #endregion
 
@@ -136,7 +133,7 @@ public class UINingu : MonoBehaviour, UI.IUIObject
 
         manager = _manager;
 
-        vimecamera = manager.GetCameraCon.GetBgCamera.GetCamera;
+        bgcamera = manager.GetCameraCon.GetBgCamera.GetCamera;
 
         //アイテム獲得イベントのみ、全体背景では無効にする
         if (SceneMerge.GetActiveSceneID() == 1)
@@ -303,7 +300,7 @@ public class UINingu : MonoBehaviour, UI.IUIObject
         //忍具のあるポジション
         Vector3 point = uicamera.WorldToViewportPoint(item.transform.position);
         //忍具があるポジションに相当するゲーム側の位置を」指定
-        point = vimecamera.ViewportToWorldPoint(point);
+        point = bgcamera.ViewportToWorldPoint(point);
 
         point.z = 0;
 
